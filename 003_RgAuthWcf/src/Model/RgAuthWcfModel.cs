@@ -65,17 +65,13 @@ namespace RgAuthWcf.Model
     }
     public enum SessionStateinteger
     {
-        /// <summary>
-        /// Member names hold the API numbers but the enum values are positional: s5 is 3, s9 is 4,
-        /// s17 is 5 and s33 is 6, so an integer 5 from the API maps to s17, not s5.
-        /// </summary>
-        s0,
-        s1,
-        s2,
-        s5,
-        s9,
-        s17,
-        s33,
+        s0 = 0,
+        s1 = 1,
+        s2 = 2,
+        s5 = 5,
+        s9 = 9,
+        s17 = 17,
+        s33 = 33,
     }
 
     #endregion
