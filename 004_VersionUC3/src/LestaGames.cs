@@ -1,20 +1,14 @@
 using ClassLibraryUC3;
-using Gameloop.Vdf;
-using Gameloop.Vdf.JsonConverter;
-using Gameloop.Vdf.Linq;
 using Microsoft.Win32;
 using MyLog;
 using Newtonsoft.Json;
-using OnBnResult;
 using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using UtilityUC;
-using VdfConverter;
 
-using static UtilityUC.Net;
 using static UtilityUC.RegManager;
 using static UtilityUC.Utility;
 using static VersionUC3.Steam;

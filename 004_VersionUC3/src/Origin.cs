@@ -147,10 +147,11 @@ namespace VersionUC3
             string originContentPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Origin\LocalContent");
             string[] idOriginUcDirs = Directory.GetDirectories(originContentPath);
 
+            // i indexes parametrs, which grows across all folders.
+            int i = 0;
             foreach (var idDir in idOriginUcDirs)
             {
 
-                int i = 0;
                 // prodictID is a comma-separated list of product ids, and every id is looked up in
                 // every subfolder.
                 foreach (string id in prodictID.Split(','))

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using Microsoft.Win32;
 using System.Threading.Tasks;
-using VdfConverter;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UtilityUC;
