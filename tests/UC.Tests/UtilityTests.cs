@@ -180,6 +180,7 @@ namespace UC.Tests
                 Assert.NotEmpty(main.hash);
                 var ignored = await ProcManager.GetModules(new List<string> { main.hash }, name);
                 Assert.DoesNotContain(ignored, m => m.path == exe);
+                Assert.Contains(await ProcManager.GetListProcess(new List<string>()), m => m.path == exe);
 
                 await ProcManager.ProcKill(new List<string> { name });
                 Assert.True(proc.WaitForExit(5000));

@@ -54,6 +54,7 @@ namespace UC.Tests
             Assert.EndsWith(Path.Combine("steamapps", "common", "Counter-Strike Global Offensive"), path);
             Assert.DoesNotContain(steam, path);
             Assert.Equal("1712345678", (await Version_UC3.GetPlatformVer("steam_betta")).buildid);
+            Assert.Equal("1712345678", (await Version_UC3.GetLocalVer("steam", "platform", "")).buildid);
             Assert.Equal("", await Error("steam"));
             Assert.Equal(Path.Combine(steam, "steam.exe"), (await PathPlatform.GetPachPlatform("steam", true)).StartInfo.FileName);
         }
