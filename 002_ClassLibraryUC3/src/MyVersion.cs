@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -36,12 +37,17 @@ namespace ClassLibraryUC3
 
         /// <summary>
         /// Compares part by part as numbers, a missing part counting 0: -1 when ver1 is older, 0
-        /// when equal, 1 when newer.
+        /// when equal, 1 when newer. When neither text holds a number, the texts themselves are
+        /// compared (ordinal, null as ""), so null and "games" differ.
         /// </summary>
         public static async Task<int> ComparisonVer(string ver1, string ver2)
         {
             List<long> first = (await ConvertVer(ver1)).version;
             List<long> second = (await ConvertVer(ver2)).version;
+            if (first.Count == 0 && second.Count == 0)
+            {
+                return Math.Sign(string.CompareOrdinal(ver1 ?? "", ver2 ?? ""));
+            }
             for (int i = 0; i < first.Count || i < second.Count; i++)
             {
                 long a = i < first.Count ? first[i] : 0;

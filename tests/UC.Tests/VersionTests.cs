@@ -491,6 +491,8 @@ namespace UC.Tests
 
             Assert.Contains(GenshinImpact.RegPath, await Error("genshinimpact"));
             m.Reg(HKLM, GenshinImpact.RegPath, GenshinImpact.RegName, launcher);
+            m.Dir(Path.Combine(launcher, "games"));
+            Assert.False((await Version_UC3.GetPlatformVer("genshinimpact")).state_flags);
             m.Exe(Path.Combine(launcher, GenshinImpact.exe));
             m.Dir(Path.Combine(launcher, "0.9.0.0"));
             Assert.False((await Version_UC3.GetPlatformVer("genshinimpact")).state_flags);
