@@ -77,10 +77,14 @@ namespace UtilityUC
 
         /// <summary>
         /// Writes the digits of text, read in fromBase, in toBase (2 to 36): "1A" from 16 to 10
-        /// gives "26". A digit the base does not hold throws.
+        /// gives "26". Text with no digit, or a digit the base does not hold, throws.
         /// </summary>
         public static string UniversalConver(string text, int fromBase, int toBase)
         {
+            if (text.Length == 0)
+            {
+                throw new FormatException("no digit to convert");
+            }
             BigInteger number = BigInteger.Zero;
             foreach (char c in text.ToUpperInvariant())
             {

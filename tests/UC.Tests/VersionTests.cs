@@ -291,6 +291,8 @@ namespace UC.Tests
             Install();
             var game = await Version_UC3.GetLocalVer("635/x", "uplay", "");
             Assert.Equal(("6699", true), (game.buildid, game.state_flags));
+            m.File(Path.Combine(Install(), "uplay_install.state"), "header\n()\n(0FF)\n");
+            Assert.Equal("255", (await Version_UC3.GetLocalVer("635", "uplay", "")).buildid);
             string dir = m.Temp();
             m.Reg(HKLM, Launcher, "InstallDir", dir);
             m.Reg(HKLM, Launcher, "Version", "152.0.0");
