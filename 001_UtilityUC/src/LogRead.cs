@@ -116,7 +116,9 @@ namespace UtilityUC
 
                 var sourceInfo = new FileInfo(itempath);
 
-                if (sourceInfo.Exists)
+                // A .temp file that the pattern matches is an earlier copy and its own copy
+                // target, so it is passed over.
+                if (sourceInfo.Exists && !sourceInfo.Extension.Equals(".temp", StringComparison.OrdinalIgnoreCase))
                 {
                     try
                     {
@@ -184,7 +186,8 @@ namespace UtilityUC
             {
                 string[] lines = File.ReadAllLines(pachlog);
 
-                for (int index = start_index; index < lines.Length; index++)
+                // start_index is a character position, so every line is searched.
+                for (int index = 0; index < lines.Length; index++)
                 {
                     string item = lines[index];
                     int serch_par = -1;
@@ -246,7 +249,9 @@ namespace UtilityUC
 
                 var sourceInfo = new FileInfo(itempath);
 
-                if (sourceInfo.Exists)
+                // A .temp file that the pattern matches is an earlier copy and its own copy
+                // target, so it is passed over.
+                if (sourceInfo.Exists && !sourceInfo.Extension.Equals(".temp", StringComparison.OrdinalIgnoreCase))
                 {
                     if (File.Exists(fileloc))
                     {

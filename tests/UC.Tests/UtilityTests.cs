@@ -77,6 +77,8 @@ namespace UC.Tests
             Write("game.txt", "ready");
             var copies = await LogRead.CopyLog(dir, "*.log");
             Assert.Equal(new[] { Path.Combine(dir, "game.temp") }, copies);
+            // game.temp, the copy made above, matches too and is passed over.
+            Assert.True((await LogRead.Read(dir, "ready", "game.*")).Result);
 
             var found = await LogRead.Read(dir, "ready", "*.log");
             Assert.True(found.Result);
@@ -104,6 +106,9 @@ namespace UC.Tests
             var all = await LogRead.ReadLineAll(a, "ok", 4);
             Assert.Equal(("ok at 10 ok", 11), (all.Message, all.Index));
             Assert.False((await LogRead.ReadLineAll(a, "absent")).Result);
+            string b = Write("resume.log", "ok then ok", "later");
+            all = await LogRead.ReadLineAll(b, "ok", (await LogRead.ReadLineAll(b, "ok")).Index);
+            Assert.Equal(("ok then ok", 10), (all.Message, all.Index));
         }
 
         [Fact]
