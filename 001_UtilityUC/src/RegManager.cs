@@ -19,7 +19,7 @@ namespace UtilityUC
         {
             try
             {
-                RegistryKey rk = key.OpenSubKey(pach);
+                using RegistryKey rk = key.OpenSubKey(pach);
 
                 if (rk != null)
                 {
@@ -45,7 +45,7 @@ namespace UtilityUC
         {
             try
             {
-                RegistryKey rk = key.OpenSubKey(pach);
+                using RegistryKey rk = key.OpenSubKey(pach);
 
                 if (rk != null)
                 {
@@ -69,8 +69,8 @@ namespace UtilityUC
             {
                 // The 64-bit view lets a 32-bit process reach keys that would otherwise be
                 // redirected to WOW6432Node. On 32-bit Windows it falls back to the 32-bit view.
-                var key = RegistryKey.OpenBaseKey(hKey, RegistryView.Registry64);
-                RegistryKey rk = key.OpenSubKey(pach);
+                using var key = RegistryKey.OpenBaseKey(hKey, RegistryView.Registry64);
+                using RegistryKey rk = key.OpenSubKey(pach);
 
                 if (rk != null)
                 {
@@ -91,8 +91,8 @@ namespace UtilityUC
         {
             try
             {
-                var key = RegistryKey.OpenBaseKey(hKey, RegistryView.Registry64);
-                RegistryKey rk = key.OpenSubKey(pach);
+                using var key = RegistryKey.OpenBaseKey(hKey, RegistryView.Registry64);
+                using RegistryKey rk = key.OpenSubKey(pach);
 
                 if (rk != null)
                 {
@@ -119,8 +119,8 @@ namespace UtilityUC
         {
             try
             {
-                var keyHive = RegistryKey.OpenBaseKey(hKey, RegistryView.Registry64);
-                var key = keyHive.CreateSubKey(pach);
+                using var keyHive = RegistryKey.OpenBaseKey(hKey, RegistryView.Registry64);
+                using var key = keyHive.CreateSubKey(pach);
                 key.SetValue(name, value);
             }
             catch (Exception ex)
@@ -137,7 +137,7 @@ namespace UtilityUC
         {
             try
             {
-                var key_sub = key.CreateSubKey(pach);
+                using var key_sub = key.CreateSubKey(pach);
                 key_sub.SetValue(name, value);
             }
             catch (Exception ex)
