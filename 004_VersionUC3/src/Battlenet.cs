@@ -48,9 +48,8 @@ namespace VersionUC3
 
             string dataLocalShare = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             string fileBd = Path.Combine(path_agent, @"product.db");
-            // ParceBD opens the file without a guard, so a missing product.db throws out of this
-            // method rather than returning the empty paths.
-            LocalBattlenet localBdAgent = await ParceBD(id_game, fileBd);
+            // A missing product.db leaves both paths empty.
+            LocalBattlenet localBdAgent = File.Exists(fileBd) ? await ParceBD(id_game, fileBd) : new LocalBattlenet();
 
             // Directory.Exists is false for a null path, so an id not found in the database leaves
             // both paths as empty strings.

@@ -138,7 +138,7 @@ namespace VersionUC3
                             }
                             else
                             {
-                                if (Directory.GetFiles(localOrigin.pathProduct, "*.*_DiP_Staged").Length > 0)
+                                if (Directory.Exists(localOrigin.pathProduct) && Directory.GetFiles(localOrigin.pathProduct, "*.*_DiP_Staged").Length > 0)
                                 {
                                     result.state_flags = false;
                                     break;

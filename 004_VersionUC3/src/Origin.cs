@@ -145,7 +145,8 @@ namespace VersionUC3
             // Each subfolder of LocalContent is searched for manifests named after the requested
             // ids.
             string originContentPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Origin\LocalContent");
-            string[] idOriginUcDirs = Directory.GetDirectories(originContentPath);
+            // Without LocalContent no manifest is read, and buildid stays "0".
+            string[] idOriginUcDirs = Directory.Exists(originContentPath) ? Directory.GetDirectories(originContentPath) : new string[0];
 
             // i indexes parametrs, which grows across all folders.
             int i = 0;

@@ -206,11 +206,11 @@ namespace VersionUC3
                     string[] file_text = File.ReadAllLines(filepath);
                     for (int i = 0; i < file_text.Length; i++)
                     {
-                        // Every line containing "value:" is replaced entirely, losing its
-                        // indentation and any key on the same line.
+                        // Every line containing "value:" keeps what stands before it, such as its
+                        // indentation, and gets an empty value.
                         if (file_text[i].IndexOf("value:") != -1)
                         {
-                            file_text[i] = "value:\"\"";
+                            file_text[i] = file_text[i].Substring(0, file_text[i].IndexOf("value:")) + "value: \"\"";
                         }
                     }
                     File.WriteAllLines(filepath, file_text);

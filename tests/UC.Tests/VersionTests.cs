@@ -150,6 +150,7 @@ namespace UC.Tests
         {
             Battlenet.path_agent = m.Temp();
             Assert.True(await Battlenet.MonitoringResultPlatform());
+            Assert.Equal("", (await Battlenet.GetInstallGame("wow")).PathGame);
             m.File(Path.Combine(Battlenet.path_agent, ".patch.result"), "0");
             Assert.False(await Battlenet.MonitoringResultPlatform());
         }
@@ -221,6 +222,9 @@ namespace UC.Tests
             var game = await Version_UC3.GetLocalVer("", "origin", "OFB-EAST:2");
             Assert.Equal(("1.0.0.1", false), (game.buildid, game.state_flags));
             Assert.Contains("EA Desktop", await Error("origin"));
+            Directory.Delete(Game("OFB-EAST:4", "UC Game Four"));
+            var removed = await EADesktop.GetOriginVerReg("OFB-EAST:4");
+            Assert.Equal(("1.0.0.1", true), (removed.buildid, removed.state_flags));
         }
     }
 
@@ -265,6 +269,8 @@ namespace UC.Tests
         [Fact]
         public async Task ManifestsInTwoFoldersEachKeepTheirEntry()
         {
+            var none = await Origin.GetOriginVer("OFB-1");
+            Assert.Equal(("0", false), (none.buildid, none.state_flags));
             m.Dir(content);
             Manifest("A", "OFB-1", "1.0.0.5", "kReadyToStart", m.Temp());
             Manifest("B", "OFB-2", "1.0.0.7", "kReadyToStart", m.Temp());
@@ -472,7 +478,8 @@ namespace UC.Tests
             Assert.Equal(user, await RiotGames.GetRiotClientSettings());
             string secrets = m.File(Path.Combine(user, "Data", "RiotGamesPrivateSettings.yaml"), "riot-login:\n  persist:\n    value: \"secret\"\n    name: keep\n");
             await RiotGames.ClearDataRiot();
-            Assert.Equal(new[] { "riot-login:", "  persist:", "value:\"\"", "    name: keep" }, File.ReadAllLines(secrets));
+            Assert.Equal(new[] { "riot-login:", "  persist:", "    value: \"\"", "    name: keep" }, File.ReadAllLines(secrets));
+            Assert.Equal("", new YamlDotNet.Serialization.Deserializer().Deserialize<Dictionary<string, Dictionary<string, Dictionary<string, string>>>>(File.ReadAllText(secrets))["riot-login"]["persist"]["value"]);
 
             Settings("/home/someone-else/Riot");
             await Assert.ThrowsAsync<Exception>(() => RiotGames.GetRiotClientSettings());
