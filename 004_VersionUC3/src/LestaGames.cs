@@ -39,7 +39,7 @@ namespace VersionUC3
 
                 XmlSerializer ser = new XmlSerializer(typeof(Protocol));
 
-                StreamReader fs = new StreamReader(file_ver);
+                using StreamReader fs = new StreamReader(file_ver);
 
                 json_ver = (Protocol)ser.Deserialize(fs);
                 fs.Close();
@@ -190,7 +190,7 @@ namespace VersionUC3
 
 
 
-                StreamReader fs = new StreamReader(await GetGamesPath(id_game));
+                using StreamReader fs = new StreamReader(await GetGamesPath(id_game));
                 XmlSerializer ser = new XmlSerializer(typeof(protocol), "client");
 
                 protocol game = (protocol)ser.Deserialize(fs);

@@ -58,7 +58,7 @@ namespace VersionUC3
             if (File.Exists(path_xml))
             {
                 Manifest manifest = null;
-                var reader = new StreamReader(path_xml);
+                using var reader = new StreamReader(path_xml);
                 var serializer = new XmlSerializer(typeof(Manifest));
                 manifest = (Manifest)serializer.Deserialize(reader);
                 reader.Close();
@@ -94,6 +94,7 @@ namespace VersionUC3
                 // exist, so ReadManifest returns empty.
                 string path_xml = Path.Combine(await GetGamesPathReg(id_game), "-gup-", "last.xml");
                 ls = await ReadManifest(path_xml, id_game);
+                ls.id = id_game;
             }
             catch (Exception e) {
                 await AddLog.InsertAsync("VKPlay GetGamesVer error: " + e.Message, nameof(GetGamesVer));

@@ -33,7 +33,7 @@ namespace VersionUC3
             {
                 Protocol version_game_center = null;
                 XmlSerializer serializer = new XmlSerializer(typeof(Protocol));
-                StreamReader reader_game_center = new StreamReader(path_version_xml);
+                using StreamReader reader_game_center = new StreamReader(path_version_xml);
                 version_game_center = (Protocol)serializer.Deserialize(reader_game_center);
                 reader_game_center.Close();
 
@@ -110,7 +110,7 @@ namespace VersionUC3
             }
 
             // Each file under the app folder holds a path as text. The first one that is an
-            // existing folder is where game_info.xml is looked for.
+            // existing folder is where game_info.xml is looked for; with none, the result is "".
             foreach (string filename in Directory.GetFiles(path_name))
             {
                 result = File.ReadAllText(filename);
@@ -119,6 +119,7 @@ namespace VersionUC3
                     result = Path.Combine(result, @"game_info.xml");
                     break;
                 }
+                result = "";
             }
 
             return await Task.FromResult(result);
@@ -133,7 +134,7 @@ namespace VersionUC3
                 string path_version_xml = await GetGamesPath(id_game);
                 // читаем манифест
                 protocol gameversions = null;
-                StreamReader reader = new StreamReader(path_version_xml);
+                using StreamReader reader = new StreamReader(path_version_xml);
                 // The default namespace "client" must match the file for deserialization to
                 // succeed.
                 XmlSerializer serializer = new XmlSerializer(typeof(protocol), "client");
