@@ -30,8 +30,8 @@ namespace RgAuthWcf.API
         {
             try
             {
-                // On a MySQL error the message is logged and shown in a dialog and the method
-                // returns normally, so callers must not assume the connection is open afterwards.
+                // On a MySQL error the message is logged and shown in a dialog, and the error
+                // reaches the caller.
                 this.conn = new MySqlConnection
                 {
                     ConnectionString = await GetConnectionString(ShellIpAddress, ShellLogin, ShellPassword, ShellDBName)
@@ -42,7 +42,7 @@ namespace RgAuthWcf.API
             {
                 await MyLog.AddLog.InsertAsync("Connect error:" + e.Message);
                 MessageBox.Show(e.Message);
-                return;
+                throw;
             }
         }
         public async Task Disconnect()
