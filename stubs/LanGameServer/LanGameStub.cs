@@ -1,5 +1,5 @@
 // Stand-in for the lan-game club server, which can't be had here: own code, written from the calls
-// of 003_RgAuthWcf/src/API. It serves lan-game-data.json over HTTP on a given port and over HTTPS
+// of RgAuthWcf/src/API. It serves lan-game-data.json over HTTP on a given port and over HTTPS
 // at 127.0.0.1:2556 (the local address LanGameAPILan names), with a self-signed certificate that
 // openssl makes at its start. While it runs, that certificate stands in Mono's trust folder of the
 // user, as the club server's own certificate is trusted on a club computer. Only the routes the
