@@ -1,5 +1,5 @@
 // Stand-in for the outside SteamIDs_Engine library, which no package registry serves: own code,
-// written from the calls in UtilityUC/src/Tuple.cs. It does the real conversions between
+// written from the calls in UtilityUC/src/ConvertSteamID.cs. It does the real conversions between
 // STEAM_0:Y:Z, U:1:W (W = 2Z + Y) and the 64-bit form 76561197960265728 + W.
 using System;
 
