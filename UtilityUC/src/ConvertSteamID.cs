@@ -43,7 +43,7 @@ namespace UtilityUC
                 //ERROR
                 else
                 {
-                    mainGlabals.g_sSteamID2 = string.Format("ERROR");
+                    mainGlabals.g_sSteamID2 = "ERROR";
                     // All three outputs are chosen from the same input, so an unrecognised input
                     // sets all three to "ERROR".
                     mainGlabals.result = false;
@@ -66,7 +66,7 @@ namespace UtilityUC
                 //ERROR
                 else
                 {
-                    mainGlabals.g_sSteamID32 = string.Format("ERROR");
+                    mainGlabals.g_sSteamID32 = "ERROR";
                     mainGlabals.result = false;
                 }
 
@@ -86,7 +86,7 @@ namespace UtilityUC
                 //ERROR
                 else
                 {
-                    mainGlabals.g_sSteamID64 = string.Format("ERROR");
+                    mainGlabals.g_sSteamID64 = "ERROR";
                     mainGlabals.result = false;
                 }
             }
@@ -97,7 +97,7 @@ namespace UtilityUC
                 await MyLog.AddLog.InsertAsync(e.Message);
                 mainGlabals.result = false;
             }
-            return await System.Threading.Tasks.Task.FromResult(mainGlabals);
+            return await Task.FromResult(mainGlabals);
         }
     }
 

@@ -70,7 +70,6 @@ namespace UtilityUC
 
         public static async Task<bool> Read(string pachlog, string serch)
         {
-            Path.Combine(new[] { pachlog });
             string fileloc = Path.Combine(Path.GetDirectoryName(pachlog), Path.GetFileNameWithoutExtension(pachlog) + ".temp");
             var result = false;
             var sourceInfo = new FileInfo(pachlog);

@@ -13,7 +13,7 @@ namespace UtilityUC
     /// </summary>
     public class ProcManager
     {
-        //kill procloame
+        //kill procname
         public static async Task ProcKill(List<string> exe_list)
         {
             // A null list does nothing. A second pass runs only when a process with that name
@@ -67,7 +67,7 @@ namespace UtilityUC
             }
         }
 
-        //check proçname
+        //check procname
         public static async Task<int> ProcesSerchID(string exe)
         {
             // Returns 0 when no process has that name. With several, the one returned depends on
