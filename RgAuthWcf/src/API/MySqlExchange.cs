@@ -57,12 +57,12 @@ namespace RgAuthWcf.API
             List<TarifViewModel> result = new List<TarifViewModel>();
             // The union removes duplicate names across open, block and packet tariffs, and only
             // enabled price lists and packets are included.
-            MySqlCommand command_price_list_open_main = new MySqlCommand(@"SELECT PriceName FROM price_list_open_res where idRES IN(SELECT PriceListResID FROM price_list_open_date_time_tracks where Category IN(SELECT DateTimeTrackID FROM price_list_open_main where Enable = 1))" +
+            MySqlCommand command_price_list_all = new MySqlCommand(@"SELECT PriceName FROM price_list_open_res where idRES IN(SELECT PriceListResID FROM price_list_open_date_time_tracks where Category IN(SELECT DateTimeTrackID FROM price_list_open_main where Enable = 1))" +
 @" union " +
 @"SELECT PriceName FROM price_list_block_res where  idRES IN(SELECT PriceListResID FROM price_list_block_date_time_tracks where Category IN (SELECT DateTimeTrackID FROM price_list_block_main where Enable = 1))" +
 @" union " +
 @"SELECT PacketName FROM price_list_packet where Enable = 1", this.conn);
-            MySqlDataReader MySqlDataReader = command_price_list_open_main.ExecuteReader();
+            MySqlDataReader MySqlDataReader = command_price_list_all.ExecuteReader();
             while (MySqlDataReader.Read())
             {
                 // Names come back without a second value and with the flag false.
@@ -126,9 +126,9 @@ namespace RgAuthWcf.API
         private async Task<string> GetBlockTarif(int id)
         {
             string result = "";
-            MySqlCommand command_price_list_open_main = new MySqlCommand(@"SELECT PriceName FROM price_list_block_res where  idRES IN(SELECT PriceListResID FROM price_list_block_date_time_tracks where Category IN (SELECT DateTimeTrackID FROM price_list_block_main where id = @id))", this.conn);
-            command_price_list_open_main.Parameters.AddWithValue("id", id);
-            MySqlDataReader MySqlDataReader = command_price_list_open_main.ExecuteReader();
+            MySqlCommand command_price_list_block_main = new MySqlCommand(@"SELECT PriceName FROM price_list_block_res where  idRES IN(SELECT PriceListResID FROM price_list_block_date_time_tracks where Category IN (SELECT DateTimeTrackID FROM price_list_block_main where id = @id))", this.conn);
+            command_price_list_block_main.Parameters.AddWithValue("id", id);
+            MySqlDataReader MySqlDataReader = command_price_list_block_main.ExecuteReader();
             while (MySqlDataReader.Read())
             {
                 result = MySqlDataReader.GetString(0);
@@ -139,9 +139,9 @@ namespace RgAuthWcf.API
         private async Task<string> GetPacketTarif(int id)
         {
             string result = "";
-            MySqlCommand command_price_list_open_main = new MySqlCommand(@"SELECT PacketName FROM price_list_packet where id = @id", this.conn);
-            command_price_list_open_main.Parameters.AddWithValue("id", id);
-            MySqlDataReader MySqlDataReader = command_price_list_open_main.ExecuteReader();
+            MySqlCommand command_price_list_packet = new MySqlCommand(@"SELECT PacketName FROM price_list_packet where id = @id", this.conn);
+            command_price_list_packet.Parameters.AddWithValue("id", id);
+            MySqlDataReader MySqlDataReader = command_price_list_packet.ExecuteReader();
             while (MySqlDataReader.Read())
             {
                 result = MySqlDataReader.GetString(0);
