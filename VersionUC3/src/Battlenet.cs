@@ -34,7 +34,7 @@ namespace VersionUC3
 
         public static async Task<string> GetInstallPlatrorm()
         {
-            return await Task.FromResult(await RegManager.Reg_Read_Task(RegKey, RegPath, RegName));
+            return await RegManager.Reg_Read_Task(RegKey, RegPath, RegName);
         }
 
         /// <summary>
@@ -46,7 +46,6 @@ namespace VersionUC3
 
             InstallGame result = new InstallGame { PathGame = "", PathLiberty = "" };
 
-            string dataLocalShare = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             string fileBd = Path.Combine(path_agent, @"product.db");
             // A missing product.db leaves both paths empty.
             LocalBattlenet localBdAgent = File.Exists(fileBd) ? await ParceBD(id_game, fileBd) : new LocalBattlenet();
@@ -96,8 +95,6 @@ namespace VersionUC3
             LocalSteam result = new LocalSteam { id = id_game };
             try
             {
-                string dataLocalShare = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-
                 string path_product = Path.Combine(path_agent, @"product.db");
                 LocalBattlenet localBdAgent = await ParceBD(id_game, path_product);
 
@@ -213,9 +210,6 @@ namespace VersionUC3
             }
 
 
-
-            string clearfind = @"[^0-9^A-Z^a-z^:^/^.^\s^_]";
-            Regex rgx_clear = new Regex(clearfind);
 
             foreach (var item in pb.database)
             {

@@ -30,7 +30,7 @@ namespace VersionUC3
         /// <returns></returns>
         public static async Task<string> GetInstallPlatrorm()
         {
-            return await Task.FromResult(await RegManager.Reg_Read_Task(RegKey, RegPath, RegName));
+            return await RegManager.Reg_Read_Task(RegKey, RegPath, RegName);
         }
 
         /// <summary>

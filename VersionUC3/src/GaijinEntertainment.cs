@@ -32,7 +32,7 @@ namespace VersionUC3
             switch (id_game)
             {
                 case "g-2887580":
-                    dir_path = $"{"{24d5d643-d665-4511-907d-13081b5ef58e}"}_is1";
+                    dir_path = "{24d5d643-d665-4511-907d-13081b5ef58e}_is1";
                     folder_game = "active_matter";
                     break;
             }

@@ -36,14 +36,14 @@ namespace VersionUC3
 
         public static async Task<string> GetInstallPlatrorm()
         {
-            return await Task.FromResult(await Reg_Read64_Task(RegKey, RegPath, RegName));
+            return await Reg_Read64_Task(RegKey, RegPath, RegName);
         }
 
 
         public static async Task<string> GetInstallGame(string id_game)
         {
 
-            return await Task.FromResult(await Reg_Read64_Task(RegKeyGame, $"SOFTWARE\\Cognosphere\\HYP\\1_0\\{id_game}", "GameInstallPath"));
+            return await Reg_Read64_Task(RegKeyGame, $"SOFTWARE\\Cognosphere\\HYP\\1_0\\{id_game}", "GameInstallPath");
 
         }
 

@@ -34,14 +34,13 @@ namespace VersionUC3
             string file_ver = Path.Combine(await GetInstallPathGameCenter(), "version.xml");
             if (File.Exists(file_ver))
             {
-                Protocol json_ver = null;
 
 
                 XmlSerializer ser = new XmlSerializer(typeof(Protocol));
 
                 using StreamReader fs = new StreamReader(file_ver);
 
-                json_ver = (Protocol)ser.Deserialize(fs);
+                Protocol json_ver = (Protocol)ser.Deserialize(fs);
                 fs.Close();
 
                 app.buildid = json_ver.AgentUpdater.AppVersion;

@@ -167,8 +167,7 @@ namespace VersionUC3
                         {
                             try
                             {
-                                string[] keyValue = new string[2];
-                                keyValue = item.Split('=');
+                                string[] keyValue = item.Split('=');
                                 // An entry without '=' throws IndexOutOfRange, and a repeated key
                                 // throws on Add. The empty catch skips both, so the first value of
                                 // a duplicate key is kept.
@@ -196,8 +195,7 @@ namespace VersionUC3
                         {
                             try
                             {
-                                string[] keyValue = new string[2];
-                                keyValue = item.Split('=');
+                                string[] keyValue = item.Split('=');
                                 localOrigin.parametrs[i].parametr.Add(keyValue[0], keyValue[1]);
                             }
                             catch { }

@@ -180,7 +180,7 @@ namespace VersionUC3
                     {
                         if (user_name.ToLower() == Environment.UserName.ToLower())
                         {
-                            return result = path_data;
+                            return path_data;
                         }
                     }
                     // Paths are concatenated with no separator only so the exception message can

@@ -57,10 +57,9 @@ namespace VersionUC3
 
             if (File.Exists(path_xml))
             {
-                Manifest manifest = null;
                 using var reader = new StreamReader(path_xml);
                 var serializer = new XmlSerializer(typeof(Manifest));
-                manifest = (Manifest)serializer.Deserialize(reader);
+                Manifest manifest = (Manifest)serializer.Deserialize(reader);
                 reader.Close();
 
                 // Several game folders can be scanned, so the GAMEID check keeps another game's
@@ -169,7 +168,6 @@ namespace VersionUC3
                 // The UMS "gamecenter4" value is taken as the launcher build. Finding the ini is
                 // enough to report it as current.
                 ls.buildid = ini.IniReadValue("UMS", "gamecenter4");
-                string lineums = ini.IniReadValue("ExtCfg", "UMSLine");
                 ls.state_flags = true;
             }
             else

@@ -31,10 +31,9 @@ namespace VersionUC3
             string path_version_xml = Path.Combine(await GetInstallPathGameCenter(), "version.xml");
             if (File.Exists(path_version_xml))
             {
-                Protocol version_game_center = null;
                 XmlSerializer serializer = new XmlSerializer(typeof(Protocol));
                 using StreamReader reader_game_center = new StreamReader(path_version_xml);
-                version_game_center = (Protocol)serializer.Deserialize(reader_game_center);
+                Protocol version_game_center = (Protocol)serializer.Deserialize(reader_game_center);
                 reader_game_center.Close();
 
                 ls.buildid = version_game_center.AgentUpdater.AppVersion;
@@ -133,12 +132,11 @@ namespace VersionUC3
 
                 string path_version_xml = await GetGamesPath(id_game);
                 // читаем манифест
-                protocol gameversions = null;
                 using StreamReader reader = new StreamReader(path_version_xml);
                 // The default namespace "client" must match the file for deserialization to
                 // succeed.
                 XmlSerializer serializer = new XmlSerializer(typeof(protocol), "client");
-                gameversions = (protocol)serializer.Deserialize(reader);
+                protocol gameversions = (protocol)serializer.Deserialize(reader);
                 reader.Close();
 
                 // First throws if there is no "client" part; the error is logged and an id-only
