@@ -80,8 +80,8 @@ namespace VersionUC3
             InstallGame installGame = new InstallGame() { PathGame = "", PathLiberty = "" };
             // Only the part before the first '/' names the key under Installs. For example,
             // "123/abc" reads Installs\123. PathLiberty stays "".
-            string[] o2 = subkey.Split('/');
-            installGame.PathGame = await RegManager.Reg_Read_Task(Registry.LocalMachine, @"SOFTWARE\WOW6432Node\Ubisoft\Launcher\Installs\" + o2[0], "InstallDir", "");
+            string[] id_game = subkey.Split('/');
+            installGame.PathGame = await RegManager.Reg_Read_Task(Registry.LocalMachine, @"SOFTWARE\WOW6432Node\Ubisoft\Launcher\Installs\" + id_game[0], "InstallDir", "");
 
             return await Task.FromResult(installGame);
         }

@@ -108,23 +108,23 @@ namespace VersionUC3
         public static async Task<string> GetGamesPath(string id_game)
         {
             string install_path = GetInstallPathGameCenter();
-            string gp = "";
+            string game_path = "";
             string inifile = Path.Combine(install_path, "GameCenter.ini");
             if (File.Exists(inifile))
             {
                 INIFile.INIManager ini = new INIFile.INIManager(inifile);
-                string gips = ini.IniReadValue("Main", "GamesInstallPath");
+                string games_install_path = ini.IniReadValue("Main", "GamesInstallPath");
                 // Throws if GamesInstallPath is missing or empty; GetGamesVer catches and logs it.
-                string[] gips2 = Directory.GetDirectories(gips);
-                foreach (string gi in gips2)
+                string[] game_dirs = Directory.GetDirectories(games_install_path);
+                foreach (string game_dir in game_dirs)
                 {
-                    string path_last_xml = Path.Combine(gi, "-gup-", "last.xml");
+                    string path_last_xml = Path.Combine(game_dir, "-gup-", "last.xml");
                     if (File.Exists(path_last_xml))
                     {
                         LocalSteam ls = await ReadManifest(path_last_xml, id_game);
                         if (!string.IsNullOrEmpty(ls.buildid))
                         {
-                            gp = gi;
+                            game_path = game_dir;
                             break;
                         }
                     }
@@ -134,7 +134,7 @@ namespace VersionUC3
             {
                 await AddLog.InsertAsync("no file " + inifile, nameof(GetGamesPath));
             }
-            return gp;
+            return game_path;
         }
 
         /// <summary>
@@ -143,17 +143,17 @@ namespace VersionUC3
         /// </summary>
         public static async Task<string> GetGamesPathReg(string id_game)
         {
-            string gpm = await GetGamesPath(id_game);
-            string pgkr = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\gcgame_" + id_game;
-            string id_reg_path = RegManager.Reg_Read(RegKey, pgkr, RegName, "");
+            string game_path = await GetGamesPath(id_game);
+            string reg_path_game = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\gcgame_" + id_game;
+            string id_reg_path = RegManager.Reg_Read(RegKey, reg_path_game, RegName, "");
             if (!string.IsNullOrEmpty(id_reg_path))
             {
                 if (System.IO.File.Exists(Path.Combine(id_reg_path, "-gup-", "last.xml")))
                 {
-                    gpm = id_reg_path;
+                    game_path = id_reg_path;
                 }
             }
-            return await Task.FromResult(gpm);
+            return await Task.FromResult(game_path);
         }
 
         public static async Task<LocalSteam> GetPlatformVer()
