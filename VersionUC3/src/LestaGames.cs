@@ -40,10 +40,10 @@ namespace VersionUC3
 
                 using StreamReader fs = new StreamReader(file_ver);
 
-                Protocol json_ver = (Protocol)ser.Deserialize(fs);
+                Protocol version_game_center = (Protocol)ser.Deserialize(fs);
                 fs.Close();
 
-                app.buildid = json_ver.AgentUpdater.AppVersion;
+                app.buildid = version_game_center.AgentUpdater.AppVersion;
                 app.state_flags = true;
 
 
@@ -158,8 +158,8 @@ namespace VersionUC3
             // Each file in the app folder holds a path as text. The first one that is an existing
             // directory wins. If none does, config keeps the text of the last file read, or stays
             // empty when there are no files.
-            string[] directoryName = Directory.GetFiles(pathBase);
-            foreach (string name in directoryName)
+            string[] fileNames = Directory.GetFiles(pathBase);
+            foreach (string name in fileNames)
             {
                 config = File.ReadAllText(name);
                 if (Directory.Exists(config))

@@ -14,7 +14,7 @@ namespace VersionUC3
         public static async Task<LocalSteam> GetPlatformVer()
         {
             // The defaults "0" and false are what callers receive when nothing is found.
-            LocalSteam LocalOrigin = new LocalSteam
+            LocalSteam result = new LocalSteam
             {
                 buildid = "0",
                 state_flags = false
@@ -29,26 +29,26 @@ namespace VersionUC3
             // and false are returned.
             if (!string.IsNullOrEmpty(LocalOrigin_ClientVersion))
             {
-                LocalOrigin.buildid = LocalOrigin_ClientVersion;
+                result.buildid = LocalOrigin_ClientVersion;
                 string LocalOrigin_InstallSuccesfull = await RegManager.Reg_Read_Task(Microsoft.Win32.Registry.LocalMachine, pachreg_origin, "InstallSuccesfull", "");
                 // The comparison is exact and case-sensitive, so any value other than "true",
                 // including a missing value, leaves state_flags false.
                 if (LocalOrigin_InstallSuccesfull == "true")
                 {
-                    LocalOrigin.state_flags = true;
+                    result.state_flags = true;
                 }
                 else
                 {
-                    LocalOrigin.state_flags = false;
+                    result.state_flags = false;
                 }
 
             }
-            return await Task.FromResult(LocalOrigin);
+            return await Task.FromResult(result);
         }
 
         public static async Task<LocalSteam> GetOriginVerReg(string subkey)
         {
-            LocalSteam LocalOrigin = new LocalSteam
+            LocalSteam result = new LocalSteam
             {
                 buildid = "0",
                 state_flags = false
@@ -94,7 +94,7 @@ namespace VersionUC3
                         // The returned buildid is DisplayVersion from the Uninstall key. The
                         // version.json build below is stored only on LocalOriginNew and is used
                         // just in the log line.
-                        LocalOrigin.buildid = await RegManager.Reg_Read_Task(Microsoft.Win32.Registry.LocalMachine, pach_uninstall_reg, "DisplayVersion", "");
+                        result.buildid = await RegManager.Reg_Read_Task(Microsoft.Win32.Registry.LocalMachine, pach_uninstall_reg, "DisplayVersion", "");
                         LocalOriginNew.pathProduct = await RegManager.Reg_Read_Task(Microsoft.Win32.Registry.LocalMachine, pach_uninstall_reg, "InstallLocation", "");
 
                         string pathjson = Path.Combine(LocalOriginNew.pathProduct, "version.json");
@@ -103,7 +103,7 @@ namespace VersionUC3
                         // exists in InstallLocation.
                         if (File.Exists(pathjson))
                         {
-                            LocalOrigin.state_flags = true;
+                            result.state_flags = true;
                             dynamic json_data = JsonConvert.DeserializeObject(File.ReadAllText(pathjson));
                             string json_buildid = json_data["build"];
                             LocalOriginNew.buildid = await MyVersion.VersionReplase(json_buildid);
@@ -111,7 +111,7 @@ namespace VersionUC3
                         }
                         else
                         {
-                            LocalOrigin.state_flags = false;
+                            result.state_flags = false;
                             break;
                         }
 
@@ -122,19 +122,19 @@ namespace VersionUC3
                     }
 
                 }
-                await AddLog.InsertAsync($"json: subkey:{subkey} ver_local={LocalOrigin.buildid?.ToString()}json.buildid={LocalOriginNew.buildid?.ToString()} state_flags={LocalOrigin.state_flags.ToString()}", "GetOriginVerReg");
+                await AddLog.InsertAsync($"json: subkey:{subkey} ver_local={result.buildid?.ToString()}json.buildid={LocalOriginNew.buildid?.ToString()} state_flags={result.state_flags.ToString()}", "GetOriginVerReg");
             }
             else
             {
                 await AddLog.InsertAsync("NO displayName", "GetOriginVerReg");
             }
 
-            return LocalOrigin;
+            return result;
         }
 
         public static async Task<LocalSteam> GetOriginVer(string prodictID)
         {
-            LocalSteam LocalOrigin = new LocalSteam
+            LocalSteam result = new LocalSteam
             {
                 buildid = "0"
             };
@@ -255,27 +255,27 @@ namespace VersionUC3
                         {
                             dynamic json_data = JsonConvert.DeserializeObject(File.ReadAllText(fullnamejson));
                             string json_buildid = json_data["build"];
-                            LocalOrigin.buildid = await MyVersion.VersionReplase(json_buildid);
+                            result.buildid = await MyVersion.VersionReplase(json_buildid);
                             exit = true;
                             break;
                         }
                         else if (File.Exists(fullname))
                         {
-                            LocalOrigin.buildid = await MyVersion.VersionReplase(File.ReadAllText(fullname));
+                            result.buildid = await MyVersion.VersionReplase(File.ReadAllText(fullname));
                             exit = true;
                             break;
                         }
                         else if (File.Exists(fullname2))
                         {
-                            LocalOrigin.buildid = await MyVersion.VersionReplase(File.ReadAllText(fullname2));
+                            result.buildid = await MyVersion.VersionReplase(File.ReadAllText(fullname2));
                             exit = true;
                             break;
                         }
 
 
-                        else if (await MyVersion.ComparisonVer(ddrequiredportion, LocalOrigin.buildid) > 0)
+                        else if (await MyVersion.ComparisonVer(ddrequiredportion, result.buildid) > 0)
                         {
-                            LocalOrigin.buildid = ddrequiredportion;
+                            result.buildid = ddrequiredportion;
                         }
 
                     }
@@ -302,17 +302,17 @@ namespace VersionUC3
 
             if (state_flags)
             {
-                LocalOrigin.state_flags = true;
+                result.state_flags = true;
             }
             else
             {
-                LocalOrigin.state_flags = false;
+                result.state_flags = false;
             }
 
 
 
 
-            return await Task.FromResult(LocalOrigin);
+            return await Task.FromResult(result);
         }
 
 
